@@ -368,7 +368,8 @@ public partial class API
 				Data[i] = 0x0;
 			}
 			// Header layout: byte 0 is Method, byte 1 is Repeat, byte 2 is 1, and bytes 3–4 hold
-			// the total command length low byte first. Commands start at byte 5.
+			// the total command length low byte first. Commands start at byte 5, each one where
+			// the last one ended.
 			Data[0] = Method;
 			Data[1] = Repeat;
 			Data[2] = 1;
@@ -376,22 +377,22 @@ public partial class API
 				// A command whose type field is 3 is written as 6 bytes. It holds the type, field
 				// 3 as a little-endian word, a 1, and field 2 as a little-endian word.
 				if (Cmdx[i, 0] == 3) {
-					Data[5 + (i * 4)] = (byte)Cmdx[i, 0];
-					Data[5 + (i * 4) + 1] = (byte)(Cmdx[i, 3] % 256);
-					Data[5 + (i * 4) + 2] = (byte)(Cmdx[i, 3] / 256);
-					Data[5 + (i * 4) + 3] = Convert.ToByte(1);
-					Data[5 + (i * 4) + 4] = (byte)(Cmdx[i, 2] % 256);
-					Data[5 + (i * 4) + 5] = (byte)(Cmdx[i, 2] / 256);
+					Data[5 + Dtimes] = (byte)Cmdx[i, 0];
+					Data[5 + Dtimes + 1] = (byte)(Cmdx[i, 3] % 256);
+					Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 3] / 256);
+					Data[5 + Dtimes + 3] = Convert.ToByte(1);
+					Data[5 + Dtimes + 4] = (byte)(Cmdx[i, 2] % 256);
+					Data[5 + Dtimes + 5] = (byte)(Cmdx[i, 2] / 256);
 					Dtimes += 6;
 				}
 				else {
 					// For other commands, field 1 is folded into the top bit. For example type
 					// 0x1E with field 1 = 1 becomes 0x9E. Field 2 is then written as a
 					// little-endian word.
-					Data[5 + (i * 4)] = (byte)(Cmdx[i, 0] + (Cmdx[i, 1] * 128));
-					Data[5 + (i * 4) + 1] = Convert.ToByte(1);
-					Data[5 + (i * 4) + 2] = (byte)(Cmdx[i, 2] % 256);
-					Data[5 + (i * 4) + 3] = (byte)(Cmdx[i, 2] / 256);
+					Data[5 + Dtimes] = (byte)(Cmdx[i, 0] + (Cmdx[i, 1] * 128));
+					Data[5 + Dtimes + 1] = Convert.ToByte(1);
+					Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 2] % 256);
+					Data[5 + Dtimes + 3] = (byte)(Cmdx[i, 2] / 256);
 					Dtimes += 4;
 				}
 			}
