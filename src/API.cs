@@ -287,11 +287,12 @@ public partial class API
 			else {
 				Data d = MacroUIData[(MacroUIData.Count - 1)];
 				// If the list still ends with a key-up, key-down entries are searched backward and
-				// removed. The match compares the last entry's KeyOrDelay with the static D.
+				// removed. The match compares each entry's KeyOrDelay with the static D, the entry
+				// just added, so the key-downs of other keys stay.
 				if (d.DownOrUp == "Key up") {
 					int i = MacroUIData.Count - 1;
-					while (MacroUIData.Count > 0) {
-						if (MacroUIData[i].DownOrUp == "Key down" && d.KeyOrDelay == D.KeyOrDelay) {
+					while (i >= 0) {
+						if (MacroUIData[i].DownOrUp == "Key down" && MacroUIData[i].KeyOrDelay == D.KeyOrDelay) {
 							MacroUIData.RemoveAt(i);
 							d = MacroUIData[(MacroUIData.Count - 1)];
 							if (d.DownOrUp == "Key up")
