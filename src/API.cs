@@ -343,64 +343,69 @@ public partial class API
 	public static bool HDD_MacroOpen(Window W) {
 		return Macro.HDD_MacroOpen(W);
 	}
+	// The device bytes of a macro from its '#'-separated hex lines: MacroSize bytes, the header and then
+	// the commands.
+	internal static byte[] MacroBytes(string[] Cmd, byte Method, byte Repeat) {
+		int Dtimes = 0;
+		// Each line holds up to four hex fields separated by '#'. A line with more than four
+		// fields, or a non-hex field, throws.
+		int[,] Cmdx = new int[Cmd.Length, 4];
+		for (int i = 0; i < Cmd.Length; i++) {
+			String[] tmp = Cmd[i].Split('#');
+			for (int j = 0; j < tmp.Length; j++) {
+				Cmdx[i, j] = System.Convert.ToInt32(tmp[j], 16);
+			}
+		}
+		byte[] Data = new byte[MacroSize];
+		for (int i = 0; i < MacroSize; i++) {
+			Data[i] = 0x0;
+		}
+		// Header layout: byte 0 is Method, byte 1 is Repeat, byte 2 is 1, and bytes 3–4 hold
+		// the total command length low byte first. Commands start at byte 5, each one where
+		// the last one ended.
+		Data[0] = Method;
+		Data[1] = Repeat;
+		Data[2] = 1;
+		for (int i = 0; i < Cmdx.GetLength(0); i++) {
+			// A command whose type field is 3 is written as 6 bytes. It holds the type, field
+			// 3 as a little-endian word, a 1, and field 2 as a little-endian word.
+			if (Cmdx[i, 0] == 3) {
+				Data[5 + Dtimes] = (byte)Cmdx[i, 0];
+				Data[5 + Dtimes + 1] = (byte)(Cmdx[i, 3] % 256);
+				Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 3] / 256);
+				Data[5 + Dtimes + 3] = Convert.ToByte(1);
+				Data[5 + Dtimes + 4] = (byte)(Cmdx[i, 2] % 256);
+				Data[5 + Dtimes + 5] = (byte)(Cmdx[i, 2] / 256);
+				Dtimes += 6;
+			}
+			else {
+				// For other commands, field 1 is folded into the top bit. For example type
+				// 0x1E with field 1 = 1 becomes 0x9E. Field 2 is then written as a
+				// little-endian word.
+				Data[5 + Dtimes] = (byte)(Cmdx[i, 0] + (Cmdx[i, 1] * 128));
+				Data[5 + Dtimes + 1] = Convert.ToByte(1);
+				Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 2] % 256);
+				Data[5 + Dtimes + 3] = (byte)(Cmdx[i, 2] / 256);
+				Dtimes += 4;
+			}
+		}
+		// Dtimes sums the byte counts of all commands. For example 10 commands of 4 bytes
+		// gives 40, stored as 0x28, 0x00.
+		Data[3] = (byte)(Dtimes % 256);
+		Data[4] = (byte)(Dtimes / 256);
+		return Data;
+	}
 	public static bool SetTestModeMacroData(byte Button, byte MacroNum, byte Method, byte Repeat) {
 		System.Windows.Forms.OpenFileDialog openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 		openFileDialog1.FileName = "";
 		openFileDialog1.InitialDirectory = null;
 		openFileDialog1.Filter = "Macro txt(*.txt)|*.txt";
 		if (openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-			int Dtimes = 0;
-			string[] Cmd = System.IO.File.ReadAllLines(openFileDialog1.FileName);
-			// Each line holds up to four hex fields separated by '#'. A line with more than four
-			// fields, or a non-hex field, throws.
-			int[,] Cmdx = new int[Cmd.Length, 4];
-			for (int i = 0; i < Cmd.Length; i++) {
-				String[] tmp = Cmd[i].Split('#');
-				for (int j = 0; j < tmp.Length; j++) {
-					Cmdx[i, j] = System.Convert.ToInt32(tmp[j], 16);
-				}
-			}
+			byte[] Data = MacroBytes(System.IO.File.ReadAllLines(openFileDialog1.FileName), Method, Repeat);
 			// The file is parsed before the device check. With no device open, the parsed data is
 			// discarded and false is returned.
 			if (UseDevice == "")
 				return false;
-			byte[] Data = new byte[MacroSize];
-			for (int i = 0; i < MacroSize; i++) {
-				Data[i] = 0x0;
-			}
-			// Header layout: byte 0 is Method, byte 1 is Repeat, byte 2 is 1, and bytes 3–4 hold
-			// the total command length low byte first. Commands start at byte 5, each one where
-			// the last one ended.
-			Data[0] = Method;
-			Data[1] = Repeat;
-			Data[2] = 1;
-			for (int i = 0; i < Cmdx.GetLength(0); i++) {
-				// A command whose type field is 3 is written as 6 bytes. It holds the type, field
-				// 3 as a little-endian word, a 1, and field 2 as a little-endian word.
-				if (Cmdx[i, 0] == 3) {
-					Data[5 + Dtimes] = (byte)Cmdx[i, 0];
-					Data[5 + Dtimes + 1] = (byte)(Cmdx[i, 3] % 256);
-					Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 3] / 256);
-					Data[5 + Dtimes + 3] = Convert.ToByte(1);
-					Data[5 + Dtimes + 4] = (byte)(Cmdx[i, 2] % 256);
-					Data[5 + Dtimes + 5] = (byte)(Cmdx[i, 2] / 256);
-					Dtimes += 6;
-				}
-				else {
-					// For other commands, field 1 is folded into the top bit. For example type
-					// 0x1E with field 1 = 1 becomes 0x9E. Field 2 is then written as a
-					// little-endian word.
-					Data[5 + Dtimes] = (byte)(Cmdx[i, 0] + (Cmdx[i, 1] * 128));
-					Data[5 + Dtimes + 1] = Convert.ToByte(1);
-					Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 2] % 256);
-					Data[5 + Dtimes + 3] = (byte)(Cmdx[i, 2] / 256);
-					Dtimes += 4;
-				}
-			}
-			// Dtimes sums the byte counts of all commands. For example 10 commands of 4 bytes
-			// gives 40, stored as 0x28, 0x00.
-			Data[3] = (byte)(Dtimes % 256);
-			Data[4] = (byte)(Dtimes / 256);
 			// This is a two's-complement checksum over the first ProfileMemSize bytes. With a byte
 			// sum of 0x37 it becomes 0xC9, so the bytes plus the checksum add to 0 mod 256. A zero
 			// sum keeps 0.

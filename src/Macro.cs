@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows;
 // One macro entry as the configuration program shows it.
 public struct Data
 {
@@ -78,5 +82,106 @@ public class Macro
 		string Delay = Time == 0 ? "0" : ((Time3 - Time) * 1000 / Stopwatch.Frequency).ToString();
 		Time = Time3;
 		return Delay;
+	}
+	static string[] Folders() {
+		return new string[] { API.MacroFolder, API.MacroCacheFolder };
+	}
+	// First line Method#DelayMode#RepeatCount#CommandDelay, then an entry a line: code#updown#delay in
+	// hex (updown 1 = key up), a move code#0#delay#XY.
+	public static bool HDD_MacroSave(string MacroName, string Method, string DelayMode, int RepeatCount, int CommandDelay) {
+		try {
+			List<string> Lines = new List<string> { Method + "#" + DelayMode + "#" + RepeatCount + "#" + CommandDelay };
+			foreach (Data d in API.MacroUIData) {
+				string Line = Convert.ToInt32(d.ScanCode).ToString("X") + "#" + (d.DownOrUp == "Key up" ? 1 : 0) + "#" + Convert.ToInt32(d.ms).ToString("X");
+				Lines.Add(d.DownOrUp == "Move" ? Line + "#" + d.KeyOrDelay : Line);
+			}
+			foreach (string Folder in Folders()) {
+				Directory.CreateDirectory(Folder);
+				File.WriteAllLines(Folder + MacroName + API.MacroExt, Lines);
+			}
+			return true;
+		}
+		catch (Exception) {
+		}
+		return false;
+	}
+	public static bool LoadMacroDataToUI(string MacroSelectName, ref string Method, ref string DelayMode, ref int RepeatCount, ref int CommandDelay) {
+		try {
+			string[] Lines = File.ReadAllLines(API.MacroFolder + MacroSelectName + API.MacroExt);
+			string[] Head = Lines[0].Split('#');
+			Method = Head[0];
+			DelayMode = Head[1];
+			RepeatCount = Convert.ToInt32(Head[2]);
+			CommandDelay = Convert.ToInt32(Head[3]);
+			if (KeyboardDatax[0] == null)
+				initKeyDatax();
+			API.MacroUIData.Clear();
+			for (int i = 1; i < Lines.Length; i++) {
+				string[] Field = Lines[i].Split('#');
+				int Code = Convert.ToInt32(Field[0], 16);
+				Data d = new Data();
+				d.ScanCode = Code.ToString();
+				d.ms = Convert.ToInt32(Field[2], 16).ToString();
+				if (Field.Length == 4) {
+					d.IsMouse = true;
+					d.KeyOrDelay = Field[3];
+					d.DownOrUp = "Move";
+				}
+				else {
+					d.IsMouse = Code >= MouseCode && Code < MouseCode + MouseButtons.Length;
+					d.KeyOrDelay = d.IsMouse ? MouseButtons[Code - MouseCode] : KeyboardDatax[Code];
+					d.DownOrUp = Field[1] == "1" ? "Key up" : "Key down";
+					d.No = "1";
+				}
+				d.Action = d.DownOrUp + d.IsMouse.ToString().ToUpper();
+				API.MacroUIData.Add(d);
+			}
+			return true;
+		}
+		catch (Exception) {
+		}
+		return false;
+	}
+	public static string[] LoadMacroFileList() {
+		try {
+			return Directory.GetFiles(API.MacroFolder, "*" + API.MacroExt).Select(Path.GetFileNameWithoutExtension).OrderBy(Name => Name).ToArray();
+		}
+		catch (Exception) {
+		}
+		return new string[0];
+	}
+	public static bool HDD_MacroDelete(string MacroName) {
+		try {
+			if (!File.Exists(API.MacroFolder + MacroName + API.MacroExt))
+				return false;
+			foreach (string Folder in Folders())
+				File.Delete(Folder + MacroName + API.MacroExt);
+			return true;
+		}
+		catch (Exception) {
+		}
+		return false;
+	}
+	// Copies the macro file chosen in a WPF open-file dialog owned by W into the macro folders.
+	public static bool HDD_MacroOpen(Window W) {
+		try {
+			Microsoft.Win32.OpenFileDialog Dialog = new Microsoft.Win32.OpenFileDialog();
+			Dialog.Filter = "Macro(*" + API.MacroExt + ")|*" + API.MacroExt;
+			if (Dialog.ShowDialog(W) != true)
+				return false;
+			foreach (string Folder in Folders()) {
+				Directory.CreateDirectory(Folder);
+				File.Copy(Dialog.FileName, Folder + Path.GetFileName(Dialog.FileName), true);
+			}
+			return true;
+		}
+		catch (Exception) {
+		}
+		return false;
+	}
+	// The device bytes of a macro file; Method and Repeat come from its first line.
+	public static byte[] Loadmacrofile(string[] MacroTxtData) {
+		string[] Head = MacroTxtData[0].Split('#');
+		return API.MacroBytes(MacroTxtData.Skip(1).ToArray(), Convert.ToByte(Head[0]), Convert.ToByte(Head[2]));
 	}
 }
