@@ -50,7 +50,7 @@ public partial class API
 	public const int ProfileMemSize = 256;
 	public const int MacroWriteDelay = 100;
 	public const int CommandDelay = 20;
-	// Bit Bit of the 16-bit word State, counted from the top: 0x0F is the lowest bit.
+	// Whether bit Bit of the 16-bit word State is set, bits counted from the top: 0x0F is the lowest.
 	public static bool Get16BitState(int State, int Bit) {
 		return ((State >> (0x0F - Bit)) & 1) == 1;
 	}
