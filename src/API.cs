@@ -442,9 +442,8 @@ public partial class API
 	}
 	internal static bool SetMacroData(byte idx, byte[] MacroData) {
 		// For this DeviceInfo[1] value, the macro is sent as two 128-byte pages, and x[4] carries
-		// the page index in place of a checksum. MacroData must hold at least 256 bytes. The
-		// method returns after the first acknowledged page, so the second page is only sent if the
-		// first is not acknowledged.
+		// the page index in place of a checksum. MacroData must hold at least 256 bytes. Each
+		// page must be acknowledged, else false is returned and the rest is not sent.
 		if (Convert.ToInt32(DeviceInfo[1]) == 134) {
 			for (byte j = 0; j < 2; j++) {
 				byte[] x = new byte[MacroSize + 5];
@@ -458,9 +457,10 @@ public partial class API
 				}
 				SetFeature(x, 70);
 				GetFeature(out x, Current_Lift_cut_off);
-				if (x[0] == ReportID && x[1] == WheelUpParameter3 && x[2] == LEDZONE1_Color_2_B && x[3] == 0x01)
-					return true;
+				if (!(x[0] == ReportID && x[1] == WheelUpParameter3 && x[2] == LEDZONE1_Color_2_B && x[3] == 0x01))
+					return false;
 			}
+			return true;
 		}
 		else if (Convert.ToInt32(DeviceInfo[1]) == 0x806) {
 			// For this DeviceInfo[1] value, the macro goes in one report with the same
@@ -807,6 +807,7 @@ public partial class API
 		string Key = "Profile" + nProfile.ToString() + "Button" + Button.ToString();
 		MR.SetValue(Key + "App", ProgramInfo[0]);
 		MR.SetValue(Key + "AppName", ProgramInfo[1]);
+		MR.Close();
 		return true;
 	}
 }

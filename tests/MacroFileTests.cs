@@ -63,6 +63,11 @@ public class MacroFileTests
 		Assert.True(API.SetMacroData(2, Bytes));
 		Assert.Equal(new byte[] { 0x0C, 0xC6, 1, 2, 0 }, Mouse.Received[1].Take(5));
 		Assert.Equal(Bytes.Take(128), Mouse.Received[1].Skip(5).Take(128));
-		Assert.Equal(2, Mouse.Received.Count);
+		Assert.Equal(new byte[] { 0x0C, 0xC6, 1, 2, 1 }, Mouse.Received[2].Take(5));
+		Assert.Equal(Bytes.Skip(128), Mouse.Received[2].Skip(5).Take(128));
+		Assert.Equal(3, Mouse.Received.Count);
+		Mouse.Replies.Enqueue(new byte[] { 0x0C, 0xFF });
+		Assert.False(API.SetMacroData(2, Bytes));
+		Assert.Equal(4, Mouse.Received.Count);
 	}
 }
