@@ -117,10 +117,10 @@ public partial class API
 			D = new Data();
 			D.IsMouse = KeyData[1].IsMouse;
 			D.KeyOrDelay = KeyData[1].Button;
-			D.DownOrUp = (KeyData[1].Action);
-			D.Action = (KeyData[1].Action + KeyData[1].IsMouse.ToString().ToUpper());
+			D.DownOrUp = KeyData[1].Action;
+			D.Action = KeyData[1].Action + KeyData[1].IsMouse.ToString().ToUpper();
 			D.ms = KeyData[1].Delay;
-			D.ScanCode = System.Convert.ToInt32(KeyData[1].Kcode, 16).ToString();
+			D.ScanCode = Convert.ToInt32(KeyData[1].Kcode, 16).ToString();
 			MacroUIData.Add(D);
 			// If the move pushes the list past its limit, recording of this event stops here.
 			if (checkMacroLength())
@@ -234,7 +234,7 @@ public partial class API
 						D.ms = Delay;
 					else
 						D.ms = "0";
-					Data d = MacroUIData[(MacroUIData.Count - 1)];
+					Data d = MacroUIData[MacroUIData.Count - 1];
 					d.ms = D.ms;
 					MacroUIData.RemoveAt(MacroUIData.Count - 1);
 					MacroUIData.Add(d);
@@ -245,13 +245,13 @@ public partial class API
 					D.DownOrUp = "Key down";
 				D.IsMouse = KeyData[0].IsMouse;
 				D.KeyOrDelay = KeyData[0].Button;
-				D.Action = (KeyData[0].Action + KeyData[0].IsMouse.ToString().ToUpper());
+				D.Action = KeyData[0].Action + KeyData[0].IsMouse.ToString().ToUpper();
 				// The new entry always starts at 0 ms. The next recorded event fills in its real
 				// delay through the step above.
 				D.ms = "0";
 				// Kcode is a hex string and is stored in decimal. For example "1E" becomes "30". A
 				// non-hex Kcode throws, is caught, and nothing is added.
-				D.ScanCode = System.Convert.ToInt32(KeyData[0].Kcode, 16).ToString();
+				D.ScanCode = Convert.ToInt32(KeyData[0].Kcode, 16).ToString();
 				D.No = "1";
 				MacroUIData.Add(D);
 				// A true result from checkMacroLength means the list hit its limit, so false is
@@ -270,12 +270,10 @@ public partial class API
 		// The limit is 0x1FE, which is 510 entries. Above it, trailing key-down entries are
 		// removed first, so the macro does not end on a key that is pressed and never released.
 		if (MacroUIData.Count > 0x1FE) {
-			int Idx = MacroUIData.Count - 1;
 			while (MacroUIData.Count > 0) {
 				Data d = MacroUIData[MacroUIData.Count - 1];
 				if (d.DownOrUp == "Key down") {
 					MacroUIData.RemoveAt(MacroUIData.Count - 1);
-					Idx--;
 				}
 				else
 					break;
@@ -285,7 +283,7 @@ public partial class API
 			if (MacroUIData.Count <= 0x1FE)
 				return true;
 			else {
-				Data d = MacroUIData[(MacroUIData.Count - 1)];
+				Data d = MacroUIData[MacroUIData.Count - 1];
 				// If the list still ends with a key-up, key-down entries are searched backward and
 				// removed. The match compares each entry's KeyOrDelay with the static D, the entry
 				// just added, so the key-downs of other keys stay.
@@ -294,7 +292,7 @@ public partial class API
 					while (i >= 0) {
 						if (MacroUIData[i].DownOrUp == "Key down" && MacroUIData[i].KeyOrDelay == D.KeyOrDelay) {
 							MacroUIData.RemoveAt(i);
-							d = MacroUIData[(MacroUIData.Count - 1)];
+							d = MacroUIData[MacroUIData.Count - 1];
 							if (d.DownOrUp == "Key up")
 								i++;
 						}
@@ -312,9 +310,9 @@ public partial class API
 	}
 	public static bool CreateNewMacroFile(string MacroName) {
 		// Both folders are created if missing, before any file is written.
-		if (!System.IO.Directory.Exists(MacroFolder))
+		if (!Directory.Exists(MacroFolder))
 			Directory.CreateDirectory(MacroFolder);
-		if (!System.IO.Directory.Exists(MacroCacheFolder))
+		if (!Directory.Exists(MacroCacheFolder))
 			Directory.CreateDirectory(MacroCacheFolder);
 		try {
 			// The default macro resource is written to the cache folder and the main folder under
@@ -353,7 +351,7 @@ public partial class API
 		for (int i = 0; i < Cmd.Length; i++) {
 			String[] tmp = Cmd[i].Split('#');
 			for (int j = 0; j < tmp.Length; j++) {
-				Cmdx[i, j] = System.Convert.ToInt32(tmp[j], 16);
+				Cmdx[i, j] = Convert.ToInt32(tmp[j], 16);
 			}
 		}
 		byte[] Data = new byte[MacroSize];
@@ -373,7 +371,7 @@ public partial class API
 				Data[5 + Dtimes] = (byte)Cmdx[i, 0];
 				Data[5 + Dtimes + 1] = (byte)(Cmdx[i, 3] % 256);
 				Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 3] / 256);
-				Data[5 + Dtimes + 3] = Convert.ToByte(1);
+				Data[5 + Dtimes + 3] = 1;
 				Data[5 + Dtimes + 4] = (byte)(Cmdx[i, 2] % 256);
 				Data[5 + Dtimes + 5] = (byte)(Cmdx[i, 2] / 256);
 				Dtimes += 6;
@@ -383,7 +381,7 @@ public partial class API
 				// 0x1E with field 1 = 1 becomes 0x9E. Field 2 is then written as a
 				// little-endian word.
 				Data[5 + Dtimes] = (byte)(Cmdx[i, 0] + (Cmdx[i, 1] * 128));
-				Data[5 + Dtimes + 1] = Convert.ToByte(1);
+				Data[5 + Dtimes + 1] = 1;
 				Data[5 + Dtimes + 2] = (byte)(Cmdx[i, 2] % 256);
 				Data[5 + Dtimes + 3] = (byte)(Cmdx[i, 2] / 256);
 				Dtimes += 4;
@@ -401,7 +399,7 @@ public partial class API
 		openFileDialog1.InitialDirectory = null;
 		openFileDialog1.Filter = "Macro txt(*.txt)|*.txt";
 		if (openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-			byte[] Data = MacroBytes(System.IO.File.ReadAllLines(openFileDialog1.FileName), Method, Repeat);
+			byte[] Data = MacroBytes(File.ReadAllLines(openFileDialog1.FileName), Method, Repeat);
 			// The file is parsed before the device check. With no device open, the parsed data is
 			// discarded and false is returned.
 			if (UseDevice == "")
@@ -413,7 +411,7 @@ public partial class API
 			for (int i = 0; i < ProfileMemSize; i++) {
 				Byteadd += Data[i];
 			}
-			if (Convert.ToInt16(Byteadd) != 0)
+			if (Byteadd != 0)
 				Byteadd = Convert.ToByte(0xFF - Byteadd + 1);
 			// The report puts five header bytes before the macro data. The checksum goes in byte
 			// 4.
@@ -469,7 +467,7 @@ public partial class API
 			for (int i = 0; i < MacroData.Length; i++) {
 				Byteadd += MacroData[i];
 			}
-			if (Convert.ToInt16(Byteadd) != 0)
+			if (Byteadd != 0)
 				Byteadd = Convert.ToByte(0xFF - Byteadd + 1);
 			byte[] x = new byte[MacroSize + 5];
 			x[0] = ReportID;
