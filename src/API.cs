@@ -568,54 +568,54 @@ public partial class API
 		if (UseDevice == "")
 			return false;
 		byte[] buf = new byte[B2Function];
-		byte BoolCNT = 0;
+		byte Byteadd = 0;
 		// A LEDCount below B1Parameter1 lights only that one position. Any higher value fills
 		// every byte from index 4 with Color repeated in groups of three.
 		if (LEDCount < B1Parameter1) {
 			buf[4 + LEDCount] = LEDZONE2_Color_4_B;
 			for (int i = 4; i < B2Function; i++) {
-				BoolCNT += buf[i];
+				Byteadd += buf[i];
 			}
 		}
 		else {
 			for (int i = 4; i < B2Function; i++) {
 				buf[i] = Color[(i - 4) % 3];
-				BoolCNT += buf[i];
+				Byteadd += buf[i];
 			}
 		}
 		// Byte 3 takes the two's-complement of the sum of bytes 4 onward, so those bytes plus the
 		// checksum add to 0 mod 256.
-		if (BoolCNT != 0)
-			BoolCNT = Convert.ToByte(0xFF - BoolCNT + 1);
+		if (Byteadd != 0)
+			Byteadd = Convert.ToByte(0xFF - Byteadd + 1);
 		buf[0] = 0x0F;
 		buf[1] = 0x00;
 		buf[2] = 0x00;
-		buf[3] = BoolCNT;
+		buf[3] = Byteadd;
 		return SendCommand(buf, CommandDelay);
 	}
 	public static bool SetQuasatia_GM77V2_LEDTestMode_85(byte[] Color, byte LEDCount) {
 		if (UseDevice == "")
 			return false;
 		byte[] buf = new byte[B7Parameter2];
-		byte BoolCNT = 0;
+		byte Byteadd = 0;
 		if (LEDCount < B6Parameter3) {
 			buf[4 + LEDCount] = LEDZONE2_Color_4_B;
 			for (int i = 4; i < B7Parameter2; i++) {
-				BoolCNT += buf[i];
+				Byteadd += buf[i];
 			}
 		}
 		else {
 			for (int i = 4; i < B7Parameter2; i++) {
 				buf[i] = Color[(i - 4) % 3];
-				BoolCNT += buf[i];
+				Byteadd += buf[i];
 			}
 		}
-		if (BoolCNT != 0)
-			BoolCNT = Convert.ToByte(0xFF - BoolCNT + 1);
+		if (Byteadd != 0)
+			Byteadd = Convert.ToByte(0xFF - Byteadd + 1);
 		buf[0] = 0x0F;
 		buf[1] = 0x00;
 		buf[2] = 0x00;
-		buf[3] = BoolCNT;
+		buf[3] = Byteadd;
 		return SendCommand(buf, CommandDelay);
 	}
 	public static bool SetQuasatia_RENVAVAN_MOUSEPAD_LEDTestMode(byte[] Color, byte LEDCount) {
@@ -761,17 +761,17 @@ public partial class API
 	public static bool GalsaFen_Get_BatteryCap(ref int[] Cap) {
 		if (UseDevice == "")
 			return false;
-		byte[] Dongle_Ver = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+		byte[] BatCap = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 		for (int i = 0; i < 5; i++) {
 			SendCommand(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x02, 0x00, B16Parameter3, 0x00 }, CommandDelay);
 			Thread.Sleep(30);
-			GetFeature(out Dongle_Ver, Current_Lift_cut_off);
-			if (Dongle_Ver[1] == B22Parameter2)
+			GetFeature(out BatCap, Current_Lift_cut_off);
+			if (BatCap[1] == B22Parameter2)
 				return false;
 		}
 		// Both slots receive the same byte 8.
-		Cap[0] = Dongle_Ver[8];
-		Cap[1] = Dongle_Ver[8];
+		Cap[0] = BatCap[8];
+		Cap[1] = BatCap[8];
 		return true;
 	}
 	public static bool Quasatia_Wired_Get_BatteryCap(ref int[] Cap) {
